@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Colour : MonoBehaviour 
+{
+	
+	// Use this for initialization
+	void Start () 
+	{
+		renderer.material.color = Color.black;
+	}
+}

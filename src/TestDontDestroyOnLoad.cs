@@ -1,0 +1,14 @@
+using UnityEngine;
+
+
+public class TestDontDestroyOnLoad : MonoBehaviour
+{
+	public TestDontDestroyOnLoad()
+	{
+	}
+
+	void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
