@@ -46,7 +46,7 @@ public class Cube : MonoBehaviour
 	{
 		if(TTTPhoton.PlayerToPlay.Owner == playerThatClicked)
 		{
-			photonView.RPC ("SetCubeClicked", PhotonTargets.All, playerThatClicked);
+			SetCubeClicked(playerThatClicked);
 			localNetwork.TTTPhotonView.RPC("SwapPlayers", PhotonTargets.Others);
 
 			

@@ -1,0 +1,69 @@
+// Stand-in for the Photon server: a relay on this machine's loopback with one room, a line of text a message.
+// It gives each player the next actor ID, sends each line of a player to the others in the room,
+// keeps the buffered RPCs (lines starting "B") for those who join later, and answers the time.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public class PhotonServer
+{
+	public static string Address {get {return Environment.GetEnvironmentVariable("PHOTON_SERVER") ?? "localhost:5055";}}
+
+	public readonly int Port;
+	SortedDictionary<int, StreamWriter> room = new SortedDictionary<int, StreamWriter>();
+	List<string> buffered = new List<string>();
+	Stopwatch clock = Stopwatch.StartNew();
+
+	public PhotonServer(int port)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		new Thread(() => {
+			for (int actorID = 1; ; actorID++)
+			{
+				TcpClient client = listener.AcceptTcpClient();
+				int id = actorID;
+				new Thread(() => Serve(client.GetStream(), id)) {IsBackground = true}.Start();
+			}
+		}) {IsBackground = true}.Start();
+	}
+
+	void Serve(NetworkStream stream, int id)
+	{
+		StreamReader reader = new StreamReader(stream);
+		StreamWriter writer = new StreamWriter(stream) {AutoFlush = true};
+		try
+		{
+			for (string line; (line = reader.ReadLine()) != null;) lock (room)
+			{
+				if (line == "join" && room.Count == 0)
+				{
+					writer.WriteLine("failed");
+				}
+				else if (line == "join" || line == "create")
+				{
+					foreach (StreamWriter other in room.Values) other.WriteLine("entered " + id);
+					room[id] = writer;
+					writer.WriteLine("joined " + id + " " + string.Join(" ", room.Keys));
+					buffered.ForEach(writer.WriteLine);
+				}
+				else if (line == "time")
+				{
+					writer.WriteLine("time " + clock.ElapsedMilliseconds);
+				}
+				else
+				{
+					if (line.StartsWith("B ")) buffered.Add(line);
+					foreach (KeyValuePair<int, StreamWriter> other in room) if (other.Key != id) other.Value.WriteLine(line);
+				}
+			}
+		}
+		catch (IOException) {}
+		lock (room) room.Remove(id);
+	}
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Two example processes, players 1 and 2, play through the stand-in server started here on a free port.
+public class GameTest : IDisposable
+{
+	PhotonServer server = new PhotonServer(0);
+	Process[] players = new Process[2];
+	List<string>[] output = {new List<string>(), new List<string>()};
+	char[] cubes = new string('.', 81).ToCharArray();
+
+	void Start()
+	{
+		for (int p = 0; p < 2; p++)
+		{
+			ProcessStartInfo start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Example.dll"))
+				{RedirectStandardInput = true, RedirectStandardOutput = true};
+			start.Environment["PHOTON_SERVER"] = "localhost:" + server.Port;
+			List<string> lines = output[p];
+			players[p] = Process.Start(start);
+			players[p].OutputDataReceived += (sender, e) => {lock (lines) lines.Add(e.Data);};
+			players[p].BeginOutputReadLine();
+			WaitFor(p, shown => shown.Length > 0);  // connected, so the other gets the next actor ID
+		}
+	}
+
+	// the last screen player p printed: its heading, the 81 cubes board by board, the sub-boards' colours, who has won
+	void WaitFor(int p, Func<string, bool> condition)
+	{
+		string shown = "";
+		for (Stopwatch time = Stopwatch.StartNew(); time.ElapsedMilliseconds < 20000; Thread.Sleep(20))
+		{
+			lock (output[p])
+			{
+				List<string> lines = output[p];
+				int h = lines.FindLastIndex(l => l != null && (l.EndsWith(" to play") || l.StartsWith("Waiting")));
+				if (h >= 0 && lines.Count > h + 10)
+					shown = lines[h] + " " + string.Concat(Enumerable.Range(0, 81).Select(i => lines[h + 1 + i / 27 * 3 + i % 9 / 3][i / 9 % 3 * 4 + i % 3])) + " " + lines[h + 10];
+				if (lines.Contains("Player: Player 1 has won!")) shown += " Player 1 has won!";
+				if (condition(shown)) return;
+			}
+		}
+		Assert.Fail("player " + (p + 1) + " shows " + shown);
+	}
+
+	void Click(int player, string move)
+	{
+		players[player - 1].StandardInput.WriteLine(move);
+	}
+
+	// each move "player:board cell"; then both show the other to play and the cube taken, the target green unless full
+	void Play(string moves)
+	{
+		foreach (string move in moves.Split(", "))
+		{
+			int player = move[0] - '0', board = move[2] - '0', cell = move[4] - '0';
+			Click(player, move.Substring(2));
+			cubes[board * 9 + cell] = player == 1 ? 'B' : 'R';
+			bool full = cubes.Skip(cell * 9).Take(9).All(c => c != '.');
+			string expected = "Player " + (3 - player) + " to play " + string.Concat(cubes.Select((c, i) => c == '.' && i / 9 == cell && !full ? '+' : c));
+			for (int p = 0; p < 2; p++) WaitFor(p, shown => shown.StartsWith(expected));
+		}
+	}
+
+	public void Dispose()
+	{
+		foreach (Process p in players)
+		{
+			p.StandardInput.Close();
+			if (!p.WaitForExit(5000)) p.Kill();
+		}
+	}
+
+	[Fact]
+	public void PlayerOneWinsWhatTurnsAndTheGreenSubBoardAllow()
+	{
+		Start();
+		Play("1:0 3");
+		Click(1, "3 1");  // out of turn
+		Click(2, "4 4");  // outside the green sub-board
+		Play("2:3 0, 1:0 4, 2:4 0, 1:0 5, 2:5 1, 1:1 3, 2:3 1, 1:1 4, 2:4 1, 1:1 5, 2:5 2, 1:2 3, 2:3 2, 1:2 4, 2:4 2, 1:2 5");
+		for (int p = 0; p < 2; p++) WaitFor(p, shown => shown.EndsWith(" BBBRR.... Player 1 has won!"));
+	}
+
+	[Fact]
+	public void FullSubBoardLetsTheNextPlayerPlayAnywhere()
+	{
+		Start();
+		Play("1:4 0, 2:0 4, 1:4 1, 2:1 4, 1:4 2, 2:2 4, 1:4 3, 2:3 4, 1:4 4, 2:4 5, 1:5 4, 2:4 6, 1:6 4, 2:4 7, 1:7 4, 2:4 8, 1:8 4, 2:0 0");
+	}
+}
