@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class TTTPhoton : MonoBehaviour
@@ -30,7 +31,6 @@ public class TTTPhoton : MonoBehaviour
 		photonView = GetComponent<PhotonView>();
 	}
 
-	// Use this for initialization
 	void Start ()
 	{
 		PhotonNetwork.ConnectUsingSettings("1.0");
@@ -56,19 +56,13 @@ public class TTTPhoton : MonoBehaviour
 		StartGame();
 	}
 
-	// once two players are in the room: the lower actor ID is blue and plays first
+	// the lower actor ID is blue and plays first
 	private void StartGame ()
 	{
 		if (PhotonNetwork.playerList.Length == 2)
 		{
-			PhotonPlayer first = PhotonNetwork.playerList[0];
-			PhotonPlayer second = PhotonNetwork.playerList[1];
-			if (second.ID < first.ID)
-			{
-				first = second;
-				second = PhotonNetwork.playerList[0];
-			}
-			players = new Player[] {new Player("Player " + first.ID, Color.blue, first), new Player("Player " + second.ID, Color.red, second)};
+			PhotonPlayer[] byID = PhotonNetwork.playerList.OrderBy(p => p.ID).ToArray();
+			players = new Player[] {new Player("Player " + byID[0].ID, Color.blue, byID[0]), new Player("Player " + byID[1].ID, Color.red, byID[1])};
 			playerToPlay = players[0];
 			gameInProgress = true;
 		}
@@ -82,13 +76,6 @@ public class TTTPhoton : MonoBehaviour
 
 	public static Player PlayerByPhotonPlayer (PhotonPlayer player)
 	{
-		foreach (Player p in players)
-		{
-			if (p.Owner == player)
-			{
-				return p;
-			}
-		}
-		return null;
+		return players.FirstOrDefault(p => p.Owner == player);
 	}
 }

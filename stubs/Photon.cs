@@ -1,5 +1,4 @@
 // Stand-in for the Photon client: only the members that the game's scripts and the host call.
-// It talks to the stand-in server (PhotonServer.cs) a line of text a message.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -16,14 +15,11 @@ public class RPC : Attribute {}
 public class PhotonPlayer
 {
 	static Dictionary<int, PhotonPlayer> players = new Dictionary<int, PhotonPlayer>();
-	public readonly int ID;
+	public int ID;
 
-	PhotonPlayer(int id) {ID = id;}
-
-	// one object for each player in the room
 	public static PhotonPlayer Find(int id)
 	{
-		if (!players.ContainsKey(id)) players[id] = new PhotonPlayer(id);
+		if (!players.ContainsKey(id)) players[id] = new PhotonPlayer {ID = id};
 		return players[id];
 	}
 }
@@ -41,7 +37,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		return UnityEngine.Object.live.Select(o => o.GetComponent<PhotonView>()).FirstOrDefault(v => v != null && v.viewID == viewID);
 	}
 
-	// sent before it runs here, so that the RPCs it sends in turn reach the others after it
+	// sent before it runs here, so that the RPCs it sends reach the others after it
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
 		PhotonNetwork.networkingPeer.Send((target == PhotonTargets.AllBuffered ? "B " : "R ") + viewID + " " + methodName
@@ -52,18 +48,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
 namespace Photon
 {
-	public class MonoBehaviour : UnityEngine.MonoBehaviour
-	{
-		public PhotonView photonView {get {return GetComponent<PhotonView>();}}
-	}
+	public class MonoBehaviour : UnityEngine.MonoBehaviour {public PhotonView photonView {get {return GetComponent<PhotonView>();}}}
 }
 
-public static class GameObjectExtensions
-{
-	public static PhotonView GetPhotonView(this GameObject go) {return go.GetComponent<PhotonView>();}
-}
+public static class GameObjectExtensions {public static PhotonView GetPhotonView(this GameObject go) {return go.GetComponent<PhotonView>();}}
 
-// the host sets what the input points at
 public class InputToEvent : UnityEngine.MonoBehaviour
 {
 	public static GameObject goPointedAt;
@@ -74,62 +63,43 @@ public class NetworkingPeer
 {
 	StreamWriter writer;
 	ConcurrentQueue<string> incoming = new ConcurrentQueue<string>();
-	int serverTime, receivedAt;
+	int serverTimeOffset;
 
-	public int ServerTimeInMilliSeconds {get {return serverTime + Environment.TickCount - receivedAt;}}
+	public int ServerTimeInMilliSeconds {get {return serverTimeOffset + Environment.TickCount;}}
 
-	internal void Connect(string hostAndPort)
+	internal void Connect(string[] address)
 	{
-		string[] address = hostAndPort.Split(':');
 		NetworkStream stream = new TcpClient(address[0], int.Parse(address[1])).GetStream();
 		writer = new StreamWriter(stream) {AutoFlush = true};
-		new Thread(() => {
-			StreamReader reader = new StreamReader(stream);
-			try {for (string line; (line = reader.ReadLine()) != null;) incoming.Enqueue(line);}
-			catch (IOException) {}
-		}) {IsBackground = true}.Start();
+		StreamReader reader = new StreamReader(stream);
+		new Thread(() => {for (string line; (line = reader.ReadLine()) != null;) incoming.Enqueue(line);}) {IsBackground = true}.Start();
 	}
 
-	internal void Send(string line)
-	{
-		writer.WriteLine(line);
-	}
+	internal void Send(string line) {writer.WriteLine(line);}
 
-	// runs on the host's thread what came in
 	public void DispatchIncomingCommands()
 	{
 		string line;
 		while (incoming.TryDequeue(out line))
 		{
 			string[] words = line.Split(' ');
-			PhotonView view = words.Length > 1 ? PhotonView.Find(int.Parse(words[1])) : null;
-			switch (words[0])
+			int id = words.Length > 1 ? int.Parse(words[1]) : 0;
+			PhotonView view = PhotonView.Find(id);
+			if (words[0] == "failed") PhotonNetwork.SendToAll("OnPhotonRandomJoinFailed");
+			else if (words[0] == "joined")
 			{
-				case "failed":
-					PhotonNetwork.SendToAll("OnPhotonRandomJoinFailed");
-					break;
-				case "joined":
-					PhotonNetwork.player = PhotonPlayer.Find(int.Parse(words[1]));
-					PhotonNetwork.playerList = words.Skip(2).Select(id => PhotonPlayer.Find(int.Parse(id))).ToArray();
-					PhotonNetwork.SendToAll("OnJoinedRoom");
-					break;
-				case "entered":
-					PhotonPlayer other = PhotonPlayer.Find(int.Parse(words[1]));
-					PhotonNetwork.playerList = PhotonNetwork.playerList.Append(other).ToArray();
-					PhotonNetwork.SendToAll("OnPhotonPlayerConnected", other);
-					break;
-				case "time":
-					serverTime = int.Parse(words[1]);
-					receivedAt = Environment.TickCount;
-					break;
-				case "destroy":
-					if (view != null) UnityEngine.Object.Destroy(view.gameObject);
-					break;
-				default:
-					object[] parameters = words.Skip(3).Select(p => p[0] == 'p' ? PhotonPlayer.Find(int.Parse(p.Substring(1))) : (object)int.Parse(p.Substring(1))).ToArray();
-					if (view != null) view.gameObject.SendMessage(words[2], parameters);
-					break;
+				PhotonNetwork.player = PhotonPlayer.Find(id);
+				PhotonNetwork.playerList = words.Skip(2).Select(w => PhotonPlayer.Find(int.Parse(w))).ToArray();
+				PhotonNetwork.SendToAll("OnJoinedRoom");
 			}
+			else if (words[0] == "entered")
+			{
+				PhotonNetwork.playerList = PhotonNetwork.playerList.Append(PhotonPlayer.Find(id)).ToArray();
+				PhotonNetwork.SendToAll("OnPhotonPlayerConnected", PhotonPlayer.Find(id));
+			}
+			else if (words[0] == "time") serverTimeOffset = id - Environment.TickCount;
+			else if (words[0] == "destroy") UnityEngine.Object.Destroy(view.gameObject);
+			else view.gameObject.SendMessage(words[2], words.Skip(3).Select(w => w[0] == 'p' ? PhotonPlayer.Find(int.Parse(w.Substring(1))) : (object)int.Parse(w.Substring(1))).ToArray());
 		}
 	}
 }
@@ -138,7 +108,7 @@ public static class PhotonNetwork
 {
 	public static NetworkingPeer networkingPeer = new NetworkingPeer();
 	public static PhotonPlayer player;
-	public static PhotonPlayer[] playerList = new PhotonPlayer[0];
+	public static PhotonPlayer[] playerList;
 	static HashSet<int> allocated = new HashSet<int>();
 
 	internal static void SendToAll(string methodName, params object[] parameters)
@@ -146,7 +116,6 @@ public static class PhotonNetwork
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType(typeof(GameObject))) go.SendMessage(methodName, parameters);
 	}
 
-	// the setting PHOTON_SERVER names the server as host:port
 	public static void ConnectUsingSettings(string gameVersion)
 	{
 		networkingPeer.Connect(PhotonServer.Address);
@@ -157,7 +126,7 @@ public static class PhotonNetwork
 	public static void CreateRoom(string roomName) {networkingPeer.Send("create");}
 	public static void FetchServerTimestamp() {networkingPeer.Send("time");}
 
-	// Photon's numbering: the owner's actor ID × 1000 + a number
+	// the owner's actor ID × 1000 + a number
 	public static int AllocateViewID()
 	{
 		int viewID = player.ID * 1000 + 1;

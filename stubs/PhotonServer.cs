@@ -1,6 +1,4 @@
-// Stand-in for the Photon server: a relay on this machine's loopback with one room, a line of text a message.
-// It gives each player the next actor ID, sends each line of a player to the others in the room,
-// keeps the buffered RPCs (lines starting "B") for those who join later, and answers the time.
+// Stand-in for the Photon server: a relay on loopback with one room, a line of text a message.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,7 +9,7 @@ using System.Threading;
 
 public class PhotonServer
 {
-	public static string Address {get {return Environment.GetEnvironmentVariable("PHOTON_SERVER") ?? "localhost:5055";}}
+	public static string[] Address {get {return (Environment.GetEnvironmentVariable("PHOTON_SERVER") ?? "localhost:5055").Split(':');}}
 
 	public readonly int Port;
 	SortedDictionary<int, StreamWriter> room = new SortedDictionary<int, StreamWriter>();
@@ -24,11 +22,11 @@ public class PhotonServer
 		listener.Start();
 		Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 		new Thread(() => {
-			for (int actorID = 1; ; actorID++)
+			for (int id = 1; ; id++)
 			{
-				TcpClient client = listener.AcceptTcpClient();
-				int id = actorID;
-				new Thread(() => Serve(client.GetStream(), id)) {IsBackground = true}.Start();
+				NetworkStream stream = listener.AcceptTcpClient().GetStream();
+				int actorID = id;
+				new Thread(() => Serve(stream, actorID)) {IsBackground = true}.Start();
 			}
 		}) {IsBackground = true}.Start();
 	}
@@ -41,10 +39,7 @@ public class PhotonServer
 		{
 			for (string line; (line = reader.ReadLine()) != null;) lock (room)
 			{
-				if (line == "join" && room.Count == 0)
-				{
-					writer.WriteLine("failed");
-				}
+				if (line == "join" && room.Count == 0) writer.WriteLine("failed");
 				else if (line == "join" || line == "create")
 				{
 					foreach (StreamWriter other in room.Values) other.WriteLine("entered " + id);
@@ -52,14 +47,11 @@ public class PhotonServer
 					writer.WriteLine("joined " + id + " " + string.Join(" ", room.Keys));
 					buffered.ForEach(writer.WriteLine);
 				}
-				else if (line == "time")
-				{
-					writer.WriteLine("time " + clock.ElapsedMilliseconds);
-				}
+				else if (line == "time") writer.WriteLine("time " + clock.ElapsedMilliseconds);
 				else
 				{
 					if (line.StartsWith("B ")) buffered.Add(line);
-					foreach (KeyValuePair<int, StreamWriter> other in room) if (other.Key != id) other.Value.WriteLine(line);
+					foreach (StreamWriter other in room.Values) if (other != writer) other.WriteLine(line);
 				}
 			}
 		}
