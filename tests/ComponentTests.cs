@@ -54,6 +54,7 @@ public class ComponentTests
 		Assert.Equal(new Vector3(1, 7, 3), copy.transform.position);
 
 		NetworkStream later = new TcpClient("localhost", server.Port).GetStream();  // joins later
+		later.ReadTimeout = 5000;
 		StreamReader heard = new StreamReader(later);
 		new StreamWriter(later) {AutoFlush = true}.Write("join\ndestroy 5\n");
 		heard.ReadLine();
