@@ -25,7 +25,7 @@ public class GameTest : IDisposable
 			players[p] = Process.Start(start);
 			players[p].OutputDataReceived += (sender, e) => {lock (lines) lines.Add(e.Data);};
 			players[p].BeginOutputReadLine();
-			WaitFor(0, "Waiting for a second player");
+			if (p == 0) WaitFor(0, "Waiting for a second player");
 		}
 		WaitFor(0, "Player 1 to play");
 		WaitFor(1, "Player 1 to play");
