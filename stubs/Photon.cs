@@ -84,7 +84,6 @@ public class NetworkingPeer
 		{
 			string[] words = line.Split(' ');
 			int id = words.Length > 1 ? int.Parse(words[1]) : 0;
-			PhotonView view = PhotonView.Find(id);
 			if (words[0] == "failed") PhotonNetwork.SendToAll("OnPhotonRandomJoinFailed");
 			else if (words[0] == "joined")
 			{
@@ -98,8 +97,8 @@ public class NetworkingPeer
 				PhotonNetwork.SendToAll("OnPhotonPlayerConnected", PhotonPlayer.Find(id));
 			}
 			else if (words[0] == "time") serverTimeOffset = id - Environment.TickCount;
-			else if (words[0] == "destroy") UnityEngine.Object.Destroy(view.gameObject);
-			else view.gameObject.SendMessage(words[2], words.Skip(3).Select(w => w[0] == 'p' ? PhotonPlayer.Find(int.Parse(w.Substring(1))) : (object)int.Parse(w.Substring(1))).ToArray());
+			else if (words[0] == "destroy") UnityEngine.Object.Destroy(PhotonView.Find(id).gameObject);
+			else PhotonView.Find(id).gameObject.SendMessage(words[2], words.Skip(3).Select(w => w[0] == 'p' ? PhotonPlayer.Find(int.Parse(w.Substring(1))) : (object)int.Parse(w.Substring(1))).ToArray());
 		}
 	}
 }
