@@ -6,10 +6,6 @@ public class ManualPhotonViewAllocator : MonoBehaviour
 {
 	public GameObject Prefab;
 
-	public ManualPhotonViewAllocator()
-	{
-	}
-
     public void AllocateManualPhotonView()
     {
         PhotonView photonView = this.gameObject.GetPhotonView();

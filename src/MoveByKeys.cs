@@ -5,10 +5,6 @@ public class MoveByKeys : Photon.MonoBehaviour
 {
 	public float speed = 10.0f;
 
-	public MoveByKeys()
-	{
-	}
-
     void Update()
     {
 

@@ -8,10 +8,6 @@ public class OnClickDestroy : Photon.MonoBehaviour
 {
 	public bool DestroyByRpc;  // if false, this component simple calls PhotonNetwork.Destroy(gameObject) OnClick
 
-	public OnClickDestroy()
-	{
-	}
-
 	void OnClick()
     {
         if (!this.DestroyByRpc)

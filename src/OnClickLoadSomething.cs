@@ -8,10 +8,6 @@ public class OnClickLoadSomething : MonoBehaviour
 	public ResourceTypeOption ResourceTypeToLoad; // type to load
 	public string ResourceToLoad;  // url or scene name to load
 
-	public OnClickLoadSomething()
-	{
-	}
-
     public void OnClick()  // used via events by the GUI button: public method that executes the logic
     {
         switch (this.ResourceTypeToLoad)

@@ -4,10 +4,6 @@ using UnityEngine;
 [RequireComponent(typeof(InputToEvent))]
 public class PointedAtGameObjectInfo : MonoBehaviour
 {
-	public PointedAtGameObjectInfo()
-	{
-	}
-
 	// this GUI is drawn next to the mouse cursor to show viewID and instantiation index/level (useful for debugging instantiation, RPC and ownership)
 
     #region GUI

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class ServerTime : MonoBehaviour
 {
-	public ServerTime()
-	{
-	}
-
 	void OnGUI()
     {
         GUILayout.BeginArea(new Rect(Screen.width/2-100, 0, 200, 30));

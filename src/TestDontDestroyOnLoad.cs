@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class TestDontDestroyOnLoad : MonoBehaviour
 {
-	public TestDontDestroyOnLoad()
-	{
-	}
-
 	void Awake()
     {
         DontDestroyOnLoad(gameObject);
