@@ -12,7 +12,7 @@ public class PointedAtGameObjectInfo : MonoBehaviour
     {
         if (InputToEvent.goPointedAt != null)
         {
-            PhotonView currentPv = ((GameObject)InputToEvent.goPointedAt).GetPhotonView();
+            PhotonView currentPv = InputToEvent.goPointedAt.GetPhotonView();
             if (currentPv != null)
             {
                 GUI.Label(new Rect(Input.mousePosition.x + 5, Screen.height - Input.mousePosition.y - 15, 300, 30),
