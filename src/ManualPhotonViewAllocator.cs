@@ -27,11 +27,11 @@ public class ManualPhotonViewAllocator : MonoBehaviour
         // spawn above the position the input hit
         Vector3 spawnPos = InputToEvent.inputHitPos + new Vector3(0,5,0);
 
-        GameObject baguette = Instantiate(this.Prefab, spawnPos, Quaternion.identity) as GameObject;
+        GameObject instance = Instantiate(this.Prefab, spawnPos, Quaternion.identity) as GameObject;
 
-        baguette.GetPhotonView().viewID = viewID;
+        instance.GetPhotonView().viewID = viewID;
 
-        OnClickDestroy ocd = baguette.GetComponent<OnClickDestroy>();
+        OnClickDestroy ocd = instance.GetComponent<OnClickDestroy>();
         ocd.DestroyByRpc = true;    // only the owner of an object can PhotonNetwork.Destroy() it. we don't wanna Destroy it anyways, we send an RPC that destroys it on all clients
     }
 }
